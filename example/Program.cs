@@ -13,7 +13,6 @@ public static class Program
         World world = new();
         InventoryPlayerManager inventory = world.Player.GetElement<InventoryPlayerManager>();
         IEquipmentPlayerManager equipment = world.Player.GetElement<IEquipmentPlayerManager>();
-        InteractionObjectManager interaction = world.Player.GetElement<InteractionObjectManager>();
         InputSceneManager input = world.Scene.GetElement<InputSceneManager>();
         ICraftingSceneManager craftingScene = world.Scene.GetElement<ICraftingSceneManager>();
         SaveRegister saved = null;
@@ -80,7 +79,7 @@ public static class Program
                     p_output.WriteLine($"inventory: {string.Join(", ", inventory.Stacks.Select(x => $"{x.Item.Scheme.Data.Name} {x.Amount}"))}");
                     p_output.WriteLine(Slot("hand", equipment.GetHandSlot()));
                     p_output.WriteLine(Slot("quiver", equipment.GetQuiverSlot()));
-                    p_output.WriteLine($"reticle shown {world.Reticle.gameObject.activeSelf}, may interact {interaction.CanInteractNow}, " +
+                    p_output.WriteLine($"reticle shown {world.Reticle.gameObject.activeSelf}, may interact {world.Player.GetElement<InteractionObjectManager>().CanInteractNow}, " +
                         $"timer shown {world.TimerView.gameObject.activeSelf}");
                     p_output.WriteLine($"quest: {world.Quest.GetObjectiveText()}");
                     break;

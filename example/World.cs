@@ -34,7 +34,6 @@ public class World
     public readonly CraftingQuestNode Quest;
     public bool MenuHidden;
 
-    // The views: the timer and HUD panels, and the radial menu's description widgets.
     public readonly Image Fill = Widget<Image>("Fill"), Reticle = Widget<Image>("Reticle");
     public readonly TextMeshProUGUI TimeText = Widget<TextMeshProUGUI>("Time");
     public readonly PanelReferences TimerView;
@@ -45,11 +44,11 @@ public class World
     public World()
     {
         ItemCategorySO arrows = Create<ItemCategorySO>("Arrows"), bows = Create<ItemCategorySO>("Bows");
-        AddItem("Wood", 1, null, false);
-        AddItem("Stone", 2, null, false);
-        AddItem("Axe", 3, null, true);
-        AddItem("Arrow", 4, arrows, true);
-        AddItem("Bow", 5, bows, true);
+        AddItem("Wood", 1, false);
+        AddItem("Stone", 2, false);
+        AddItem("Axe", 3, true);
+        AddItem("Arrow", 4, true, arrows);
+        AddItem("Bow", 5, true, bows);
         ItemsDatabaseSO items = Create<ItemsDatabaseSO>("Items");
         items.Elements = Items.Values.ToArray();
         Project.Databases.AddElement(items);
@@ -99,7 +98,7 @@ public class World
         Quest.Enable();
     }
 
-    private void AddItem(string p_name, uint p_id, ItemCategorySO p_category, bool p_equippable) =>
+    private void AddItem(string p_name, uint p_id, bool p_equippable, ItemCategorySO p_category = null) =>
         Items[p_name] = Set(Create<ItemSchemeSO>(p_name), "_elementID", new UintID { Value = p_id },
             "_data", Set(new ItemData(), "_name", p_name), "_itemCategory", p_category, "_equippable", p_equippable);
 

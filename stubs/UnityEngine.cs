@@ -144,10 +144,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string p_oldName) { }
-    }
+    public class FormerlySerializedAsAttribute : Attribute { }
 }
 
 namespace UnityEngine.UI

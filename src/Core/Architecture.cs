@@ -35,15 +35,10 @@ namespace ElleLia.Core.Architecture.Data
         // The first element of type T; a missing required one throws, a missing optional one is null.
         public T GetElement<T>(bool p_required = true)
         {
-            foreach (object element in _elements)
-            {
-                if (element is T found)
-                    return found;
-            }
-
-            if (p_required)
+            T[] found = _elements.OfType<T>().ToArray();
+            if (found.Length == 0 && p_required)
                 throw new InvalidOperationException($"No {typeof(T).Name} in the container");
-            return default;
+            return found.FirstOrDefault();
         }
     }
 

@@ -28,7 +28,6 @@ namespace ElleLia.Core.Save.Logic
         T GetValue<T>(int index);
     }
 
-    // The values that one save guid holds.
     public class SaveRegister : ISaveRegisterController, ILoadRegisterController
     {
         private readonly Dictionary<int, object> _values = new();
@@ -69,8 +68,6 @@ namespace ElleLia.Core.Quests.Logic
         }
 
         public void Enable() => OnEnabled(_playerContainer);
-        public void Disable() => OnDisabled(_playerContainer);
-        public void Reset() => ResetData();
 
         public SaveRegister Save()
         {

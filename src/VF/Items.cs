@@ -62,7 +62,6 @@ namespace ElleLia.VF.Items.Data
         public EquippableItem(ItemSchemeSO p_scheme, string p_guid) : base(p_scheme, p_guid) { }
     }
 
-    // An amount of one item; Data tells apart stacks of the same scheme.
     public class ItemStack
     {
         public ItemStack(Item p_item, string p_data)
