@@ -37,7 +37,7 @@ public class JobTests
     public void TheCancelKeyStopsTheCraftBeforeAnythingIsTakenAndNothingOnceTheTimerHides()
     {
         string[] output = Run("give Wood 4", "give Stone 1", "click Axe", "wait 1", "cancel", "show", "cancel");
-        Assert.Equal(["cancel performed", "inventory: Wood 4, Stone 1"], output[5..7]);
+        Assert.Equal(["cancel performed", "inventory: Wood 4, Stone 1", "hand: empty (shown)"], output[5..8]);
         Assert.Contains("timer shown False", output[9]);
         Assert.Equal("cancel ignored", output[^1]);
     }
@@ -115,6 +115,7 @@ public class RuleTests
         inventory.Remove(_world.Items["Stone"], "", 1);
         Frames(6);
         Assert.False(ended);
+        Assert.Null(_crafting.CurrentCrafting);
         Assert.True(inventory.HasItem(_world.Items["Wood"], "", 2));
         Assert.False(inventory.HasItem(_world.Items["Axe"], "", 1));
     }

@@ -120,6 +120,7 @@ namespace ElleLia.VF.Crafting.Logic
                 return;
 
             _coroutines.StopCoroutine(_crafting, this);
+            SetTools(true);
 
             if (Config.EndAnim != null)
             {
@@ -141,12 +142,12 @@ namespace ElleLia.VF.Crafting.Logic
 
         private IEnumerator CraftingRoutine(bool p_autoEquip)
         {
-            // Tools are hidden for the whole wait and shown again in EquipItemOnCraftingFinished.
+            // Tools are hidden for the whole wait and shown again in EquipItemOnCraftingFinished or
+            // CancelCrafting.
             SetTools(false);
 
             // Materials are checked again after the wait because the inventory can change
-            // meanwhile. If any is missing the routine ends with no events, and CurrentCrafting
-            // stays set.
+            // meanwhile. If any is missing the craft is cancelled.
             yield return new WaitForSeconds(CurrentCrafting.Blueprint.Time);
 
             for (int i = 0; i < CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials.Length; i++)
@@ -155,7 +156,10 @@ namespace ElleLia.VF.Crafting.Logic
                     .ItemReference;
 
                 if (CurrentCrafting.Inventory.HasItem(materials.ItemScheme, "", materials.GetAmount()) == false)
+                {
+                    CancelCrafting();
                     yield break;
+                }
             }
 
             // All checks pass before the first removal, so materials are never partly consumed.
