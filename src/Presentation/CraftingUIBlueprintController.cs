@@ -53,12 +53,12 @@ namespace ElleLia.VF.Crafting.Presentation
         {
             // Returning false means this element is not a crafting blueprint and this controller
             // did not handle it.
-            if (p_uiBlueprint is not CraftingUIBlueprintSO cookingUIBlueprint)
+            if (p_uiBlueprint is not CraftingUIBlueprintSO craftingUIBlueprint)
                 return false;
             
             // A failed craft leaves movement and the menu untouched and reports the click as
             // unhandled.
-            if (!_playerCrafting.TryCraftObject(cookingUIBlueprint.Blueprint, _playerInventory, true))
+            if (!_playerCrafting.TryCraftObject(craftingUIBlueprint.Blueprint, _playerInventory, true))
                 return false;
             
             // Movement is reset only after a successful craft, then the menu is closed.
@@ -77,7 +77,7 @@ namespace ElleLia.VF.Crafting.Presentation
             TextMeshProUGUI p_descriptionTitle,
             TextMeshProUGUI p_descriptionText)
         {
-            if (p_uiBlueprint is not CraftingUIBlueprintSO cookingUIBlueprintSo)
+            if (p_uiBlueprint is not CraftingUIBlueprintSO craftingUIBlueprint)
                 return false;
 
             // Crafting shows a resource list instead of a text description, so the description
@@ -89,7 +89,7 @@ namespace ElleLia.VF.Crafting.Presentation
             p_descResourceGroup.transform.gameObject.SetActive(true);
             
             ItemReference[] resources =
-                cookingUIBlueprintSo.Blueprint.CraftedItemProductionScheme.NeededMaterials.Select(x => x.ItemReference).ToArray();
+                craftingUIBlueprint.Blueprint.CraftedItemProductionScheme.NeededMaterials.Select(x => x.ItemReference).ToArray();
 
             // A recipe with no needed materials hides the resource title and group rather than
             // showing an empty list.
@@ -112,8 +112,8 @@ namespace ElleLia.VF.Crafting.Presentation
         /// </summary>
         public bool IsAvailable(IConstructionUIElement p_uiBlueprint)
         {
-            return p_uiBlueprint is not CraftingUIBlueprintSO cookingUIBlueprintSo ||
-                   !_craftingSceneManager.IsBlueprintLocked(cookingUIBlueprintSo.Blueprint);
+            return p_uiBlueprint is not CraftingUIBlueprintSO craftingUIBlueprint ||
+                   !_craftingSceneManager.IsBlueprintLocked(craftingUIBlueprint.Blueprint);
         }
 
         #endregion
