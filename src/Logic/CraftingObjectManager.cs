@@ -152,10 +152,10 @@ namespace ElleLia.VF.Crafting.Logic
 
             for (int i = 0; i < CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials.Length; i++)
             {
-                ItemReference materials = CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials[i]
+                ItemReference material = CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials[i]
                     .ItemReference;
 
-                if (CurrentCrafting.Inventory.HasItem(materials.ItemScheme, "", materials.GetAmount()) == false)
+                if (CurrentCrafting.Inventory.HasItem(material.ItemScheme, "", material.GetAmount()) == false)
                 {
                     CancelCrafting();
                     yield break;
@@ -165,10 +165,10 @@ namespace ElleLia.VF.Crafting.Logic
             // All checks pass before the first removal, so materials are never partly consumed.
             for (int i = 0; i < CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials.Length; i++)
             {
-                ItemReference materials = CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials[i]
+                ItemReference material = CurrentCrafting.Blueprint.CraftedItemProductionScheme.NeededMaterials[i]
                     .ItemReference;
 
-                CurrentCrafting.Inventory.Remove(materials.ItemScheme, "", materials.GetAmount());
+                CurrentCrafting.Inventory.Remove(material.ItemScheme, "", material.GetAmount());
             }
 
             WorkStationItemSchemeSO itemCraftingScheme = CurrentCrafting.Blueprint.CraftedItemProductionScheme;
@@ -181,7 +181,7 @@ namespace ElleLia.VF.Crafting.Logic
             // GUID.
             Item item = itemCraftingScheme.ItemScheme.CreateEntityInstance(Container.Scene, 0, newItem.Item.GUID.ToString());
 
-            if (p_autoEquip && item is IEquippableItem eqItem)
+            if (p_autoEquip && item is IEquippableItem)
                 _itemToEquip = newItem;
             else
                 _itemToEquip = null;
