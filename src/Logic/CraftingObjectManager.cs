@@ -209,7 +209,7 @@ namespace ElleLia.VF.Crafting.Logic
         private void EquipItemOnCraftingFinished(string p_animName)
         {
             // A crafted arrow is not auto-equipped when the quiver already holds something.
-            if (_itemToEquip != null && CheckArrowCraftingAnimation())
+            if (_itemToEquip != null && CanEquipCraftedItem())
                 _equipmentManager.EquipWithAnimation(_itemToEquip);
             else
                 _equipmentManager.ToggleToolsInHands(true, true);
@@ -231,7 +231,7 @@ namespace ElleLia.VF.Crafting.Logic
         /// <summary>
         /// True means the item may be equipped: it is not an arrow, or the quiver is empty.
         /// </summary>
-        private bool CheckArrowCraftingAnimation()
+        private bool CanEquipCraftedItem()
         {
             if (_itemToEquip.Item.ItemCategory != _combatSceneManager.Config.ArrowCategory)
                 return true;
