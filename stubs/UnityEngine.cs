@@ -142,11 +142,6 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.Serialization
-{
-    public class FormerlySerializedAsAttribute : Attribute { }
-}
-
 namespace UnityEngine.UI
 {
     public class Image : Component

@@ -1,5 +1,4 @@
 using ElleLia.Core.Animator.Data;
-using ElleLia.VF.Items.Data;
 using UnityEngine;
 
 namespace ElleLia.VF.Crafting.Data

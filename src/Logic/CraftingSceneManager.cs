@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.Core.Architecture.Logic;
 using ElleLia.VF.Crafting.Data;
-using JetBrains.Annotations;
 
 namespace ElleLia.VF.Crafting.Logic
 {

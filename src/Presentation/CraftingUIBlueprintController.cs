@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ElleLia.Core.Architecture.Data;
 using ElleLia.VF.Construction.Presentation;
-using ElleLia.VF.Crafting.Data;
 using ElleLia.VF.Crafting.Logic;
 using ElleLia.VF.Items.Data;
 using ElleLia.VF.Items.Inventory.Logic;

@@ -1,6 +1,5 @@
 using ElleLia.Core.UI.Logic;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace ElleLia.VF.Crafting.Presentation
 {
